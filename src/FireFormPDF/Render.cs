@@ -47,7 +47,7 @@ namespace FireFormPDF
                 }
                 shifted.Save(file);
 
-                var startInfo = new ProcessStartInfo("lp") { RedirectStandardOutput = true, RedirectStandardError = true };
+                var startInfo = new ProcessStartInfo("lp") { RedirectStandardError = true };
                 startInfo.ArgumentList.Add(file);
                 using (Process lp = Process.Start(startInfo))
                 {

@@ -36,6 +36,13 @@ namespace System.Data.SqlClient
         {
             SqliteCommand command = Connection.Sqlite.CreateCommand();
             string sql = Translate(CommandText);
+            // CREATE SCHEMA stands alone in its batch; the schema becomes a row of [sys.schemas].
+            Match schema = Regex.Match(sql, @"^\s*CREATE\s+SCHEMA\s+\[?(\w+)\]?\s*$", RegexOptions.IgnoreCase | RegexOptions.Multiline);
+            if (schema.Success)
+            {
+                sql = "INSERT INTO [sys.schemas] (name) VALUES (@schema)";
+                command.Parameters.AddWithValue("@schema", schema.Groups[1].Value);
+            }
             foreach (SqlParameter parameter in Parameters.Items)
             {
                 string name = parameter.ParameterName.StartsWith("@") ? parameter.ParameterName : "@" + parameter.ParameterName;
@@ -58,7 +65,6 @@ namespace System.Data.SqlClient
         {
             sql = Regex.Replace(sql, @"\[([^\]]+)\]\.\[([^\]]+)\]", "[$1.$2]");
             sql = Regex.Replace(sql, @"\bsys\.(\w+)", "[sys.$1]");
-            sql = Regex.Replace(sql, @"CREATE\s+SCHEMA\s+\[?(\w+)\]?", "INSERT INTO [sys.schemas] (name) VALUES ('$1')", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"CREATE\s+TYPE\s+\[([^\]]+)\]\s+AS\s+TABLE", "CREATE TABLE [type:$1]", RegexOptions.IgnoreCase);
 
             // UPDATE a SET a.[c] = b.[c] FROM t a INNER JOIN r b ON ...

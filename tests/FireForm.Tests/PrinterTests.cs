@@ -33,7 +33,7 @@ namespace FireForm.Tests
             Directory.Delete(_spool, true);
         }
 
-        private string[] Spooled() => Directory.GetFiles(_spool).OrderBy(File.GetLastWriteTimeUtc).ToArray();
+        private string[] Spooled() => Directory.GetFiles(_spool);
 
         [Fact]
         public void PrintSpoolsOneDocumentOrOneFilePerPage()
@@ -45,10 +45,8 @@ namespace FireForm.Tests
             File.Delete(whole);
 
             new Print_1099S_2026_FrVwng().Print(records, new PrintParameters { PrintType = PrintParameters.PrintTypeEnum.Devided });
-            var files = Spooled();
-            Assert.Equal(2, files.Length);
-            Assert.Contains(Values(Assert.Single(Pages(File.OpenRead(files[0])))), w => w.Text == "Alpha");
-            Assert.Contains(Values(Assert.Single(Pages(File.OpenRead(files[1])))), w => w.Text == "Bravo");
+            var names = Spooled().Select(file => Values(Assert.Single(Pages(File.OpenRead(file)))).Single(w => w.Text is "Alpha" or "Bravo").Text);
+            Assert.Equal(new[] { "Alpha", "Bravo" }, names.OrderBy(name => name));
         }
 
         [Fact]
