@@ -1,4 +1,5 @@
 using System.Linq;
+using FireFormValidations;
 
 namespace FireFormPDF
 {
@@ -12,7 +13,7 @@ namespace FireFormPDF
 
         public string Format()
         {
-            return string.Join(" ", new[] { First, Last }.Where(part => !string.IsNullOrWhiteSpace(part)));
+            return FormatterParts.Join(" ", First, Last);
         }
     }
 
@@ -28,7 +29,7 @@ namespace FireFormPDF
 
         public string Format()
         {
-            return string.Join(" ", new[] { First, Middle, Last, Suffix }.Where(part => !string.IsNullOrWhiteSpace(part)));
+            return FormatterParts.Join(" ", First, Middle, Last, Suffix);
         }
     }
 
@@ -44,9 +45,18 @@ namespace FireFormPDF
 
         public string Format()
         {
-            string stateZipCountry = string.Join(" ", new[] { State, Zip, Country == "US" ? null : Country }
-                .Where(part => !string.IsNullOrWhiteSpace(part)));
-            return string.Join(", ", new[] { City, stateZipCountry }.Where(part => !string.IsNullOrWhiteSpace(part)));
+            return FormatterParts.Join(", ", City, FormatterParts.Join(" ", State, Zip, Country == "US" ? null : Country));
+        }
+    }
+
+    internal static class FormatterParts
+    {
+        /// <summary>
+        /// Joins the parts that are not empty.
+        /// </summary>
+        internal static string Join(string separator, params string[] parts)
+        {
+            return string.Join(separator, parts.Where(part => !part.IsEmpty()));
         }
     }
 }
