@@ -20,6 +20,7 @@ namespace FireFormPDF
         private readonly bool _isDraft;
         private readonly bool _divided;
         private readonly XFont _font = new XFont("DejaVu Sans", 8);
+        private readonly XFont _draftFont = new XFont("DejaVu Sans", 96);
 
         public Generate(Stream template, bool isDraft, bool divided)
         {
@@ -62,7 +63,7 @@ namespace FireFormPDF
                 }
                 if (_isDraft)
                 {
-                    graphics.DrawString("DRAFT", new XFont("DejaVu Sans", 96), new XSolidBrush(XColor.FromArgb(80, 255, 0, 0)),
+                    graphics.DrawString("DRAFT", _draftFont, new XSolidBrush(XColor.FromArgb(80, 255, 0, 0)),
                         new XRect(0, 0, page.Width.Point, page.Height.Point), XStringFormats.Center);
                 }
             }
