@@ -111,16 +111,19 @@ namespace System.Data.SqlClient
                 create.CommandText = $"DROP TABLE IF EXISTS {table}; CREATE TABLE {table} ({string.Join(", ", columns.Select(c => $"[{c.Name}] {c.Type}"))})";
                 create.ExecuteNonQuery();
             }
-            foreach (DataRow row in rows.Rows)
+            using (SqliteCommand insert = Connection.Sqlite.CreateCommand())
             {
-                using (SqliteCommand insert = Connection.Sqlite.CreateCommand())
+                insert.CommandText = $"INSERT INTO {table} VALUES ({string.Join(", ", columns.Select((c, i) => "@p" + i))})";
+                Type[] types = columns.Select(c => ClrType(c.Type)).ToArray();
+                for (int i = 0; i < columns.Count; i++)
+                    insert.Parameters.Add(new SqliteParameter { ParameterName = "@p" + i });
+                foreach (DataRow row in rows.Rows)
                 {
-                    insert.CommandText = $"INSERT INTO {table} VALUES ({string.Join(", ", columns.Select((c, i) => "@p" + i))})";
                     for (int i = 0; i < columns.Count; i++)
                     {
                         object value = row[i];
-                        insert.Parameters.AddWithValue("@p" + i, value == DBNull.Value ? value
-                            : Convert.ChangeType(value, ClrType(columns[i].Type), CultureInfo.CurrentCulture));
+                        insert.Parameters[i].Value = value == DBNull.Value ? value
+                            : Convert.ChangeType(value, types[i], CultureInfo.CurrentCulture);
                     }
                     insert.ExecuteNonQuery();
                 }
