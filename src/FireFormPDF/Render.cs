@@ -10,7 +10,7 @@ namespace FireFormPDF
 {
     /// <summary>
     /// Sends PDF files to the system's printer through lp, with their content moved and grown to
-    /// line up on pre-printed paper.
+    /// line up on pre-printed paper. Each file is deleted once lp has taken it.
     /// </summary>
     public class Render
     {
@@ -56,6 +56,7 @@ namespace FireFormPDF
                     if (lp.ExitCode != 0)
                         throw new Exception($"lp failed on {file}: {error}");
                 }
+                File.Delete(file);
             }
         }
     }

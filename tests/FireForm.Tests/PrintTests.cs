@@ -12,6 +12,7 @@ using Xunit;
 
 namespace FireForm.Tests
 {
+    [Collection("Print")]
     public class PrintTests
     {
         internal static List<object> List(params object[] items) => items.ToList();

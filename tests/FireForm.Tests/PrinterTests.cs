@@ -10,12 +10,16 @@ using static FireForm.Tests.PrintTests;
 namespace FireForm.Tests
 {
     /// <summary>
-    /// Prints through stubs/lp, put first on PATH, into a spool folder of each test's own.
+    /// Prints through stubs/lp, put first on PATH, into a spool folder of each test's own, with a
+    /// temp folder of its own; PrintTests share the collection, so none of their files land there.
     /// </summary>
+    [Collection("Print")]
     public class PrinterTests : IDisposable
     {
         private readonly string _path = Environment.GetEnvironmentVariable("PATH");
+        private readonly string _tmpdir = Environment.GetEnvironmentVariable("TMPDIR");
         private readonly string _spool = Directory.CreateTempSubdirectory().FullName;
+        private readonly string _temp = Directory.CreateTempSubdirectory().FullName;
 
         public PrinterTests()
         {
@@ -24,13 +28,16 @@ namespace FireForm.Tests
                 root = root.Parent;
             Environment.SetEnvironmentVariable("PATH", Path.Combine(root.FullName, "stubs") + ":" + _path);
             Environment.SetEnvironmentVariable("LP_SPOOL_DIR", _spool);
+            Environment.SetEnvironmentVariable("TMPDIR", _temp);
         }
 
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("PATH", _path);
             Environment.SetEnvironmentVariable("LP_SPOOL_DIR", null);
+            Environment.SetEnvironmentVariable("TMPDIR", _tmpdir);
             Directory.Delete(_spool, true);
+            Directory.Delete(_temp, true);
         }
 
         private string[] Spooled() => Directory.GetFiles(_spool);
@@ -47,6 +54,8 @@ namespace FireForm.Tests
             new Print_1099S_2026_FrVwng().Print(records, new PrintParameters { PrintType = PrintParameters.PrintTypeEnum.Devided });
             var names = Spooled().Select(file => Values(Assert.Single(Pages(File.OpenRead(file)))).Single(w => w.Text is "Alpha" or "Bravo").Text);
             Assert.Equal(new[] { "Alpha", "Bravo" }, names.OrderBy(name => name));
+            // The printed files hold the TINs: none is left in the temp folder.
+            Assert.Empty(Directory.GetFiles(_temp));
         }
 
         [Fact]
