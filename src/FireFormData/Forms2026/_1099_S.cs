@@ -13,7 +13,7 @@ namespace FireFormData.Forms2026
     /// This is the 1099-S record for form year 2026. It stores filer and transferor data, checks it
     /// with Validate and lists it for the printed form with ToFieldData.
     /// </summary>
-    [FormYear((short)2026)]
+    [FormYear(2026)]
     [FormType("1099-S")]
     [DataObject]
 	[DataOperationClass(typeof(_1099_S_DatabaseOperations))]

@@ -13,7 +13,7 @@ namespace FireFormPDF.Forms2026
     /// Screen-viewing back-page layout with one form per page.
     /// </summary>
     [FormType("1099-S")]
-    [FormYear((Int16)2026)]
+    [FormYear(2026)]
     [Print("1099S-2026-Backer-FrVwing.pdf")]
     public class Print_1099S_2026_Backer_FrVwing : IPrint,IPhysicalPrint
     {

@@ -13,7 +13,7 @@ namespace FireFormPDF.Forms2026
     /// Screen-viewing layout with a single form per page.
     /// </summary>
     [FormType("1099-S")]
-    [FormYear((Int16)2026)]
+    [FormYear(2026)]
     [Print("1099S-2026-FrVwng.pdf")]
     public class Print_1099S_2026_FrVwng : IPrint,IPhysicalPrint
     {

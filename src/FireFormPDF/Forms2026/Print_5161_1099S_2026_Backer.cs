@@ -14,7 +14,7 @@ namespace FireFormPDF.Forms2026
     /// back-page template with FORMS_PER_PAGE 0.
     /// </summary>
     [FormType("1099-S")]
-    [FormYear((Int16)2026)]
+    [FormYear(2026)]
     [Print("5161-1099S-2026-Backer.pdf")]
     public class Print_5161_1099S_2026_Backer : IPrint,IPhysicalPrint
     {

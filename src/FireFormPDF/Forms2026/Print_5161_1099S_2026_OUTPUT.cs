@@ -13,7 +13,7 @@ namespace FireFormPDF.Forms2026
     /// Main copy layout that places two forms on each page.
     /// </summary>
     [FormType("1099-S")]
-    [FormYear((Int16)2026)]
+    [FormYear(2026)]
     [Print("5161-1099S-2026-OUTPUT.pdf")]
     public class Print_5161_1099S_2026_OUTPUT : IPrint,IPhysicalPrint
     {
