@@ -34,13 +34,13 @@ namespace FireFormPDF.Forms2026
         /// Keeps only objects that implement I_1099_S and drops everything else without error.
         /// Input order is kept, and that order becomes the page order.
         /// </summary>
-        public List<FireFormInterfaces.Forms2026.I_1099_S> ExtractOperableItems(List<object> objects)
+        public List<I_1099_S> ExtractOperableItems(List<object> objects)
         {
-            Type type = typeof(FireFormInterfaces.Forms2026.I_1099_S);
+            Type type = typeof(I_1099_S);
 
-            List<FireFormInterfaces.Forms2026.I_1099_S> typedList = objects
+            List<I_1099_S> typedList = objects
             .Where(q => type.IsAssignableFrom(q.GetType()))
-            .Select(q => (FireFormInterfaces.Forms2026.I_1099_S)q)
+            .Select(q => (I_1099_S)q)
             .ToList();
 
             return typedList;
