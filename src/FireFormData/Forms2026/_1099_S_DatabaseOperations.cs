@@ -93,16 +93,14 @@ namespace FireFormData.Forms2026
             }
             else
             {
-                string connectionString = _connection.ConnectionString;
-
                 ConcurrentBag<DatabaseOperationResult> lstResults = new ConcurrentBag<DatabaseOperationResult>();
                 // The chunks are taken from the raw object list, and ChangeListType filters each
                 // chunk afterwards. A chunk can therefore shrink below 500, or be empty, when the
                 // list mixes in other types.
-                var items = SplitItemsByFormtype.ChunkBy(dataItems, 500);
-                foreach (List<object> items2 in items)
+                var chunks = SplitItemsByFormtype.ChunkBy(dataItems, 500);
+                foreach (List<object> chunk in chunks)
                 {
-                    var result = ExecuteSql(ChangeListType(items2), sql, _connection, _transaction);
+                    var result = ExecuteSql(ChangeListType(chunk), sql, _connection, _transaction);
                     lstResults.Add(result);
                 }
 
@@ -116,9 +114,9 @@ namespace FireFormData.Forms2026
                 }
                 // When every chunk succeeded, any one of the success results stands for the whole
                 // operation. Null comes back only if no chunk ran at all.
-                if (lstResults.TryTake(out DatabaseOperationResult result2))
+                if (lstResults.TryTake(out DatabaseOperationResult anyResult))
                 {
-                    return result2;
+                    return anyResult;
                 }
                 return null;
             }
