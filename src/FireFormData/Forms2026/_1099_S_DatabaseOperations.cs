@@ -1517,11 +1517,10 @@ namespace FireFormData.Forms2026
 
         string GetDeleteSql()
         {
-            string sqlCombined = "";
             string sql = "DELETE a ";
             string sqlPart2 = "FROM [Forms2026].[1099-S] a INNER JOIN @rows b ";
             string sqlPart3 = "ON a.[Id] = b.Id";
-            sqlCombined = sql + sqlPart2 + sqlPart3;
+            string sqlCombined = sql + sqlPart2 + sqlPart3;
             return sqlCombined;
         }
 
