@@ -642,8 +642,7 @@ namespace FireFormData.Forms2026
                 try
                 {
                     command.ExecuteNonQuery();
-                    DatabaseOperationResult result = new DatabaseOperationResult(true, null, "");
-                    return result;
+                    return new DatabaseOperationResult(true, null, "");
                 }
                 catch (Exception ex)
                 {
