@@ -505,7 +505,7 @@ _recipientFields.Add(nameof(TRANSFERORS_email_));
             bool isFormValid = true;
             bool isPayerValid = true;
             bool isRecipientValid = true;
-            var sb = new List<string>();
+            var entries = new List<string>();
             var formMessages = new HashSet<string>();
             // Only failed results are grouped, one group per field name. A rule that names several
             // fields lands in each of those groups, so one broken rule can mark more than one
@@ -515,19 +515,19 @@ _recipientFields.Add(nameof(TRANSFERORS_email_));
             foreach (var field in fieldsWithErrors)
             {
                 isFormValid = false;
-                var sbValidators = new List<string>();
+                var fieldMessages = new List<string>();
                     foreach (var v in field.validators.Distinct())
                     {
                         // A field can collect the same message from two rules, for example both
                         // amount-format checks on Box 2. The list keeps the first of each and
                         // keeps their order, so the joined text has no repeats.
-                        if (!sbValidators.Contains(v.Message))
-                        { sbValidators.Add(v.Message); }
+                        if (!fieldMessages.Contains(v.Message))
+                        { fieldMessages.Add(v.Message); }
                         // formMessages is a set across all fields. The "form" entry therefore
                         // lists each distinct message once, even when many fields share it.
                         formMessages.Add(v.Message);
                     }
-                    var allMessages = string.Join("|", sbValidators);
+                    var allMessages = string.Join("|", fieldMessages);
 
                 // The payer and recipient sets only decide the isPayerValid and isRecipientValid
                 // flags. A field in neither set, such as a box amount, still makes isFormValid
@@ -540,23 +540,23 @@ _recipientFields.Add(nameof(TRANSFERORS_email_));
                 {
                     isRecipientValid = false;
                 }
-                sb.Add($"\"{field.field}\":\"{allMessages}\"");
+                entries.Add($"\"{field.field}\":\"{allMessages}\"");
             }
             if (!isPayerValid)
             {
-                sb.Add($"\"{nameof(isPayerValid)}\":\"false\"");
+                entries.Add($"\"{nameof(isPayerValid)}\":\"false\"");
             }
             if (!isRecipientValid)
             {
-                sb.Add($"\"{nameof(isRecipientValid)}\":\"false\"");
+                entries.Add($"\"{nameof(isRecipientValid)}\":\"false\"");
             }
             var form = string.Join("|", formMessages);
-            if (form.Length > 0) { sb.Add($"\"{nameof(form)}\":\"{form}\""); }
+            if (form.Length > 0) { entries.Add($"\"{nameof(form)}\":\"{form}\""); }
             // The result is a brace-wrapped list of quoted key/value pairs. For example, an empty
             // filer city gives { "FILERS_city_":"This field is required.", "isPayerValid":"false",
             // "form":"This field is required." }. Messages go in as they are, so callers must
             // split on "|" and not expect escaped quotes.
-            var result = $"{{ {string.Join(", ", sb)} }}";
+            var result = $"{{ {string.Join(", ", entries)} }}";
             return new ValidationResult(Id, isFormValid, result);
         }
 
